@@ -35,12 +35,13 @@ public static class Player
 
 	public static void Command(string line)
 	{
-		string[] words = line.Trim().Split(' ');
+		string command = line.Trim();
+		string[] words = command.Split(' ');
 		try
 		{
 			if (words[0] == "tap" && words.Length > 2) Tap(string.Join(" ", words[1..^1]), words[^1]);
-			else if (line.Trim() == "key Escape") Engine.key = KeyCode.Escape;
-			else if (line.Trim() == "show") Show();
+			else if (command == "key Escape") Engine.key = KeyCode.Escape;
+			else if (command == "show") Show();
 			else Console.WriteLine("unknown command: " + line);
 			Frames();
 		}
