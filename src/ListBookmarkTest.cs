@@ -56,7 +56,7 @@ public class ListBookmarkTest : MonoBehaviour
         }
         //썸네일 넣어 주기.
         // 파일이 있으면 로컬 저장소에서 텍스쳐를 불러온다.
-        if (File.Exists(Application.persistentDataPath + "/" + comp.m_Label.text))
+        if (File.Exists(Application.persistentDataPath + "/" + comp.m_Label.text.Replace("/", "_")))
         {   //각리스트의 엘리먼트의 이름=각서버의 파일 이름
             // A file named after the server in persistentDataPath takes priority over the
             // dataManager image.

@@ -32,7 +32,7 @@ public class Main : MonoBehaviour {
 		for(int i= 0; i< _data.Rows.Count; i++)
 		{
 			DataRow row = _data.Rows[i];
-			GUI.TextArea( new Rect( 10, 10,200,300), row["kp"] + "\n " + row["word"] + "\n " + row["value"] + "\n " + row["naccess"].ToString () + "\n "+ row["nhits"].ToString(), 200 );
+			GUI.TextArea( new Rect( 10, 10 + i * 300,200,300), row["kp"] + "\n " + row["word"] + "\n " + row["value"] + "\n " + row["naccess"].ToString () + "\n "+ row["nhits"].ToString(), 200 );
 		}
 	}
 	

@@ -1,10 +1,13 @@
 using UnityEngine;
 using System.IO;
+using System.Collections.Generic;
 
 public class SaveLoadManager : MonoBehaviour {
 
     public Texture2D loaded_texture;
     public Texture2D loaded_origin;
+    // One texture a file, reloaded in place, so that loading the same file again allocates nothing.
+    Dictionary<string, Texture2D> loaded_textures = new Dictionary<string, Texture2D>();
 
     // 텍스처 파일 저장하기
     public void SaveTextureToFile(Texture2D texture, string filename)
@@ -22,7 +25,11 @@ public class SaveLoadManager : MonoBehaviour {
         byte[] _bytes = File.ReadAllBytes(Application.persistentDataPath + "/" + filename.Replace("/", "_"));
 
         // The size is only a starting value; LoadImage replaces it with the PNG's own dimensions.
-        loaded_texture = new Texture2D(630, 70);
+        if (!loaded_textures.TryGetValue(filename, out loaded_texture))
+        {
+            loaded_texture = new Texture2D(630, 70);
+            loaded_textures[filename] = loaded_texture;
+        }
         loaded_texture.LoadImage(_bytes);
 
     }
@@ -30,6 +37,10 @@ public class SaveLoadManager : MonoBehaviour {
     // 텍스처 파일들 제거
     public void RemoveTextureFiles()
     {
-        File.Delete(Application.dataPath + "/Save/");
+        // Saved under each server's name in persistentDataPath, as SaveTextureToFile writes them.
+        foreach (string servername in DataManager.instance.servername_list)
+        {
+            File.Delete(Application.persistentDataPath + "/" + servername.Replace("/", "_"));
+        }
     }
 }

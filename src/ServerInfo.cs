@@ -46,9 +46,12 @@ public class ServerInfo : MonoBehaviour {
 		myVersion = GameObject.Find("Label(Version)").GetComponent<UILabel>();
 		myCapacity = GameObject.Find("Label(Capacity)").GetComponent<UILabel>();
 
-		// Subscribes through a static event, so the handler stays registered after this object is
-		// destroyed.
+		// Subscribes through a static event; OnDestroy removes the handler.
 		DataManager.BackToPage += BackToPage;
+	}
+
+	void OnDestroy () {
+		DataManager.BackToPage -= BackToPage;
 	}
 
 	public void MatchInfo () {
@@ -108,7 +111,7 @@ public class ServerInfo : MonoBehaviour {
 	void LoadBannerImage (string _name) {
 		
 		// An image already saved under the server name is used before the bundled texture.
-		if(File.Exists(Application.persistentDataPath + "/" + _name))	// 만약 받은 이미지가 있다면 로드해서 보여줌
+		if(File.Exists(Application.persistentDataPath + "/" + _name.Replace("/", "_")))	// 만약 받은 이미지가 있다면 로드해서 보여줌
 		{
 			saveLoadManager.LoadTextureFromFile(_name);
 			pageTexture.mainTexture = saveLoadManager.loaded_texture;

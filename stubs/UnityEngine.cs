@@ -20,9 +20,13 @@ namespace UnityEngine
 	{
 		public string name;
 
+		// Detaches the object; OnDestroy runs on the woken behaviours in it and its children.
 		public static void Destroy(Object obj)
 		{
-			((GameObject)obj).transform.SetParent(null);
+			var go = (GameObject)obj;
+			go.transform.SetParent(null);
+			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().Where(b => b.awake)) b.Call("OnDestroy");
+			foreach (Transform child in go.transform.children.ToList()) Destroy(child.gameObject);
 		}
 
 		public static void DontDestroyOnLoad(Object target) { }
@@ -337,7 +341,6 @@ namespace UnityEngine
 			internal set { data = value; }
 		}
 
-		public static string dataPath => AppContext.BaseDirectory;
 		public static int targetFrameRate;
 
 		public static void OpenURL(string url) => Debug.Log("OpenURL " + url);

@@ -228,9 +228,14 @@ public class AppTests : IDisposable
 		Player.Command("tap Rusty Coast MatchInfo");
 		Texture banner = Find<UITexture>("Sprite(Page_Banner)").mainTexture;
 		Assert.Equal((100, 50), (banner.width, banner.height));
+		Player.Command("tap Rusty Coast MatchInfo");
+		Assert.Same(banner, Find<UITexture>("Sprite(Page_Banner)").mainTexture);
 
 		Start();
 		Assert.Equal(100, Rows("Scroll View(Servers)")[1].m_texture.mainTexture.width);
+		Player.Command("tap -- SaveLoadManager -- RemoveTextureFiles");
+		Start();
+		Assert.Equal("banner2", Rows("Scroll View(Servers)")[1].m_texture.mainTexture.name);
 	}
 
 	[Fact]
