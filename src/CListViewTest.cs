@@ -47,7 +47,7 @@ public class CListViewTest : MonoBehaviour
     {
         // Items are reused by the list view, so every field is overwritten here, including the
         // texture.
-        CListViewTestItem addItem = (CListViewTestItem)go.GetComponent<CListViewTestItem>();
+        CListViewTestItem addItem = go.GetComponent<CListViewTestItem>();
 
         addItem.m_Label.text = dataManager.servername_list[index];
         addItem.m_country.text = dataManager.country_list[index];
