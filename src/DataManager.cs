@@ -305,20 +305,20 @@ public class DataManager : MonoBehaviour {
 	}
 	// 페이지 돌아가기
 	public delegate void BackToPageDelegate();
-	private static BackToPageDelegate cd;
+	private static BackToPageDelegate backToPage;
 
 	public static event BackToPageDelegate BackToPage
 	{
-		add { cd += value; }
-		remove { cd -= value; }
+		add { backToPage += value; }
+		remove { backToPage -= value; }
 	}
 
 	/// <summary>
-	/// Calls every subscriber of BackToPage; with no subscribers cd is null and the call throws.
+	/// Calls every subscriber of BackToPage; with no subscribers backToPage is null and the call throws.
 	/// </summary>
 	public void OnClickBackPage()
 	{
-		cd();
+		backToPage();
 		pageBackBtn.SetActive (false);
 	}
 
