@@ -6,7 +6,7 @@ using UnityEngine;
 public class HiddenInt  {
 	
 	private int _value;
-	private int r;
+	private int offset;
 	public HiddenInt (int startValue = 0)
 	{
 		Value = startValue;
@@ -14,8 +14,8 @@ public class HiddenInt  {
 	
 	public int Value
 	{
-		get { return _value - r; }
-		set { r = UnityEngine.Random.Range(-1000000, 1000000); _value = r + value; }
+		get { return _value - offset; }
+		set { offset = UnityEngine.Random.Range(-1000000, 1000000); _value = offset + value; }
 	}
 	
 }
